@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public class SceneChanger : MonoBehaviour
 {
@@ -20,11 +21,11 @@ public class SceneChanger : MonoBehaviour
     }
 
     /// <summary>
-    /// Does nothing when called.
+    /// Loads the named scene, as DelayedSceneTransfer does.
     /// </summary>
     public static void ChangeScene(string sceneName)
     {
-
+        SceneManager.LoadScene(sceneName);
     }
 
 }

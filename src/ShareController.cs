@@ -1,8 +1,5 @@
 using UnityEngine;
-using Kakera;
 using VoxelBusters.NativePlugins;
-using VoxelBusters.Utility;
-using VoxelBusters.NativePlugins.Internal;
 
 public class ShareController : MonoBehaviour {
 

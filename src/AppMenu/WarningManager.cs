@@ -92,7 +92,8 @@ namespace AppMenu
 
         IEnumerator CallWarningScreen(WarningSign warning)
         {
-            // warningTextBox is never given the message here.
+            // The box shows the message while it is open.
+            warningTextBox.text = warning.warning;
             warningBoxAnimation.gameObject.SetActive(true);
             warningBoxAnimation.Play(animationPrefix + openAnim);
             // Each message takes delayTime plus 1 second, e.g. 5 + 1 = 6 seconds with the

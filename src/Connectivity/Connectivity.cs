@@ -73,6 +73,9 @@ namespace Connectivity
         public static IEnumerator ConnectToDB(string command, string action, string scriptName, bool haveReturn)
         {
             string databaseInfo = "database.php?dbname=dbgarneren";
+            isDone = false;
+            gotInfo = false;
+            if (haveReturn) profile = new DataProfile();
 
             using (UnityWebRequest www = UnityWebRequest.Get(FTPprefix + FTPAdress + databaseInfo))
             {
@@ -83,8 +86,6 @@ namespace Connectivity
                 xmlDoc.LoadXml(www.downloadHandler.text);
 
                 XmlNodeList xmlNode = xmlDoc.GetElementsByTagName(xmlDoc.DocumentElement.Name);
-
-                isDone = false;
 
                 string URLHash;
 
@@ -133,7 +134,7 @@ namespace Connectivity
                                 {
                                     XmlNode actualRowData = xmlRowsNodeQuery.Item(i);
                                     XmlNodeList xmlFieldsNodeQuery = actualRowData.SelectNodes("field");
-                                    DBProfile tempProfile = new DBProfile();
+                                    DataProfile tempProfile = new DataProfile();
                                     for (int j = 0; j < xmlFieldsNodeQuery.Count; j++)
                                     {
                                         XmlNode actualRealData = xmlFieldsNodeQuery.Item(j);
@@ -143,7 +144,7 @@ namespace Connectivity
                                 }
                             }
 
-                            gotInfo = true;
+                            gotInfo = xmlRowsNodeQuery.Count > 0;
                             serverLastResponse = server_answer;
                         }
                         else if (action == "update")
@@ -156,7 +157,7 @@ namespace Connectivity
                                 {
                                     XmlNode actualRowData = xmlRowsNodeQuery.Item(i);
                                     XmlNodeList xmlFieldsNodeQuery = actualRowData.SelectNodes("field");
-                                    ArrayDBProfile tempProfile = new ArrayDBProfile();
+                                    ArrayDataProfile tempProfile = new ArrayDataProfile();
                                     for (int j = 0; j < xmlFieldsNodeQuery.Count; j++)
                                     {
                                         XmlNode actualRealData = xmlFieldsNodeQuery.Item(j);
@@ -166,7 +167,7 @@ namespace Connectivity
                                 }
                             }
 
-                            gotInfo = true;
+                            gotInfo = xmlRowsNodeQuery.Count > 0;
                             serverLastResponse = server_answer;
                         } else
                         {
@@ -178,7 +179,7 @@ namespace Connectivity
                                 {
                                     XmlNode actualRowData = xmlRowsNodeQuery.Item(i);
                                     XmlNodeList xmlFieldsNodeQuery = actualRowData.SelectNodes("field");
-                                    DBProfile tempProfile = new DBProfile();
+                                    DataProfile tempProfile = new DataProfile();
                                     for(int j = 0;j < xmlFieldsNodeQuery.Count;j++)
                                     {                                        
                                         XmlNode actualRealData = xmlFieldsNodeQuery.Item(j);
@@ -188,7 +189,7 @@ namespace Connectivity
                                 }
                             }                            
 
-                            gotInfo = true;
+                            gotInfo = xmlRowsNodeQuery.Count > 0;
                             serverLastResponse = server_answer;
                         }
                     }
@@ -197,6 +198,7 @@ namespace Connectivity
                         isDone = true;
                     }                    
                 }
+                if (haveReturn) DBProfile.SetData(scriptName, profile);
                 isDone = true;
             }
         }
@@ -204,6 +206,9 @@ namespace Connectivity
         public static IEnumerator ConnectToDBArray(string command, string action, string scriptName, bool haveReturn)
         {
             string databaseInfo = "database.php?dbname=dbgarneren";
+            isDone = false;
+            gotInfo = false;
+            if (haveReturn) arrayProfile = new ArrayDataProfile();
             using (UnityWebRequest www = UnityWebRequest.Get(FTPprefix + FTPAdress + databaseInfo))
             {
                 yield return www.Send();
@@ -213,8 +218,6 @@ namespace Connectivity
                 xmlDoc.LoadXml(www.downloadHandler.text);
 
                 XmlNodeList xmlNode = xmlDoc.GetElementsByTagName(xmlDoc.DocumentElement.Name);
-
-                isDone = false;
 
                 string URLHash;
 
@@ -264,7 +267,7 @@ namespace Connectivity
                                 {
                                     XmlNode actualRowData = xmlRowsNodeQuery.Item(i);
                                     XmlNodeList xmlFieldsNodeQuery = actualRowData.SelectNodes("field");
-                                    DBProfile tempProfile = new DBProfile();
+                                    DataProfile tempProfile = new DataProfile();
                                     for (int j = 0; j < xmlFieldsNodeQuery.Count; j++)
                                     {
                                         XmlNode actualRealData = xmlFieldsNodeQuery.Item(j);
@@ -274,7 +277,7 @@ namespace Connectivity
                                 }
                             }
 
-                            gotInfo = true;
+                            gotInfo = xmlRowsNodeQuery.Count > 0;
                             serverLastResponse = server_answer;
                         }
                         else if (action == "update")
@@ -287,7 +290,7 @@ namespace Connectivity
                                 {
                                     XmlNode actualRowData = xmlRowsNodeQuery.Item(i);
                                     XmlNodeList xmlFieldsNodeQuery = actualRowData.SelectNodes("field");
-                                    ArrayDBProfile tempProfile = new ArrayDBProfile();
+                                    ArrayDataProfile tempProfile = new ArrayDataProfile();
                                     for (int j = 0; j < xmlFieldsNodeQuery.Count; j++)
                                     {
                                         XmlNode actualRealData = xmlFieldsNodeQuery.Item(j);
@@ -297,7 +300,7 @@ namespace Connectivity
                                 }
                             }
 
-                            gotInfo = true;
+                            gotInfo = xmlRowsNodeQuery.Count > 0;
                             serverLastResponse = server_answer;
                         }
                         else
@@ -310,17 +313,17 @@ namespace Connectivity
                                 {
                                     XmlNode actualRowData = xmlRowsNodeQuery.Item(i);
                                     XmlNodeList xmlFieldsNodeQuery = actualRowData.SelectNodes("field");
-                                    DBProfile tempProfile = new DBProfile();
+                                    ArrayDataProfile tempProfile = new ArrayDataProfile();
                                     for (int j = 0; j < xmlFieldsNodeQuery.Count; j++)
                                     {
                                         XmlNode actualRealData = xmlFieldsNodeQuery.Item(j);
                                         tempProfile.AddData(actualRealData.SelectSingleNode("field_name").InnerText, actualRealData.SelectSingleNode("field_value").InnerText);
                                     }
-                                    profile.AddData("profile_id", tempProfile);
+                                    arrayProfile.AddData("profile_id", tempProfile);
                                 }
                             }
 
-                            gotInfo = true;
+                            gotInfo = xmlRowsNodeQuery.Count > 0;
                             serverLastResponse = server_answer;
                         }
                     }
@@ -329,6 +332,7 @@ namespace Connectivity
                         isDone = true;
                     }
                 }
+                if (haveReturn) DBProfile.SetArrayData(scriptName, arrayProfile);
                 isDone = true;
             }
         }

@@ -154,11 +154,49 @@ namespace Connectivity{
 		}
 	}
 
+	/// <summary>
+	/// One record of a reply: field name to value.
+	/// </summary>
+	public class DataProfile{
+		public Dictionary<string,string> data = new Dictionary<string, string>();
+
+		public void Reset(){
+			this.data = new Dictionary<string,string>();
+		}
+
+		public void AddData(string key, string value){
+			data[key] = value;
+		}
+
+		/// <summary>
+		/// Takes in the fields of a reply row.
+		/// </summary>
+		public void AddData(string key, DataProfile row){
+			foreach(KeyValuePair<string,string> field in row.data){
+				data[field.Key] = field.Value;
+			}
+		}
+	}
+
 	public class ArrayDataProfile{
 		public List<Dictionary<string,string>> data = new List<Dictionary<string, string>>();
 
 		public void Reset(){
 			this.data = new List<Dictionary<string,string>>();
+		}
+
+		public void AddData(string key, string value){
+			if(data.Count == 0){
+				data.Add(new Dictionary<string,string>());
+			}
+			data[data.Count - 1][key] = value;
+		}
+
+		/// <summary>
+		/// Takes in the rows of a reply, one dictionary each.
+		/// </summary>
+		public void AddData(string key, ArrayDataProfile rows){
+			data.AddRange(rows.data);
 		}
 	}
 }

@@ -35,7 +35,7 @@ namespace Connectivity{
 		IEnumerator GetAndApplyAdress(string command){
 			isDone = false;
 
-			Connectivity.ConnectToDB (command, "getAdress","adress",true);
+			StartCoroutine (Connectivity.ConnectToDB (command, "getAdress","adress",true));
 			yield return new WaitUntil (() => Connectivity.isDone);
 
 			// Reads the profile under "adress", the name handed to ConnectToDB; fields whose name

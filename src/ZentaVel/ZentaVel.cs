@@ -99,6 +99,7 @@ namespace ZentaVel{
                 if (debugging)
                     Debug.Log ("<color=blue>[CynetorRA]</color> <color=green>Video(" + (i+1) + "</color><color=green>)</color>: " + videoName [i] + " | Versão: " + versao[i]);  
             }
+            StartCoroutine (UpdateRA ());
         }
         public IEnumerator UpdateRA(){
             if (debugging)
