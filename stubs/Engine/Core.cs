@@ -321,6 +321,8 @@ namespace UnityEngine {
             foreach (GameObject go in sceneObjects.Where(g => g.transform.parentField == null).ToList()) DestroyNow(go);
             coroutines.Clear(); pendingDestroys.Clear(); later.Clear(); Logs.Clear();
             pendingScene = null;
+            SceneManagement.SceneManager.active = "Scene";
+            Time.time = (float)clock.Elapsed.TotalSeconds;
             Input.Clear();
             Physics.Clear();
             Resetting?.Invoke();
