@@ -9,6 +9,13 @@ namespace UnityEngine {
     static class Fetch {
         internal static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
+        // The host's frame loop sleeps on its thread, often a pool thread; with the pool's minimum (one per core) the
+        // requests' completions could wait about a second for a new pool thread, where Unity answers at once.
+        static Fetch() {
+            System.Threading.ThreadPool.GetMinThreads(out int workers, out int ports);
+            System.Threading.ThreadPool.SetMinThreads(Math.Max(workers, 16), ports);
+        }
+
         /// <summary>The body, and an error text when the request failed or did not answer 2xx.</summary>
         internal static async Task<(byte[] bytes, string error)> Get(string url) {
             try {
