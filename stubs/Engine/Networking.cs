@@ -50,7 +50,6 @@ namespace UnityEngine {
 namespace UnityEngine.Networking {
     public class DownloadHandler {
         internal byte[] bytes = new byte[0];
-        public byte[] data { get { return bytes; } }
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
     }
 

@@ -14,14 +14,12 @@ namespace UnityEngine.Events {
     public class UnityEvent : UnityEventBase {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void Invoke() { foreach (UnityAction call in listeners.ToList()) call(); }
     }
 
     public class UnityEvent<T0> : UnityEventBase {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in listeners.ToList()) call(arg0); }
     }
 }
@@ -73,7 +71,6 @@ namespace UnityEngine.UI {
     [RequireComponent(typeof(RectTransform))]
     public class Selectable : UIBehaviour {
         public ColorBlock colors = ColorBlock.defaultColorBlock;
-        public bool interactable = true;
     }
 
     public class Button : Selectable { }
@@ -118,7 +115,6 @@ namespace UnityEngine.UI {
 
     public class ToggleGroup : UIBehaviour {
         internal readonly List<Toggle> toggles = new List<Toggle>();
-        public bool allowSwitchOff;
         public void NotifyToggleOn(Toggle toggle) {
             foreach (Toggle other in toggles.ToList()) if (other != toggle && other != null) other.isOn = false;
         }

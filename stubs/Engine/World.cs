@@ -100,25 +100,14 @@ namespace UnityEngine {
         string state = string.Empty;
         public float speed = 1f;
         public void Play(string stateName) { state = stateName; }
-        public void Play(string stateName, int layer) { state = stateName; }
         public void CrossFade(string stateName, float transitionDuration) { state = stateName; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { state = state }; }
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
     public class Rigidbody : Component {
         public Vector3 velocity;
         public float mass = 1f;
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(Vector3 force, ForceMode mode) {
-            switch (mode) {
-                case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
-        }
+        public void AddForce(Vector3 force) { velocity += force / mass * Time.fixedDeltaTime; }
     }
 
     public class Collider : Component {
@@ -141,8 +130,6 @@ namespace UnityEngine {
     public class Collision {
         public Collider collider { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     /// <summary>Plain physics: bodies move by their velocity; box colliders that start to overlap, one with a Rigidbody, get OnCollisionEnter.</summary>
@@ -198,7 +185,6 @@ namespace UnityEngine {
         float startedAt = -1f;
         public bool isPlaying { get { return startedAt >= 0 && clip != null && (loop || Time.time - startedAt < clip.length); } }
         public void Play() { startedAt = Time.time; }
-        public void Stop() { startedAt = -1f; }
         internal int Position { get { return (int)((Time.time - startedAt) * clip.frequency); } }
     }
 

@@ -49,9 +49,8 @@ namespace Vuforia {
     }
 
     public abstract class Tracker {
-        public bool IsActive { get; private set; }
-        public bool Start() { IsActive = true; return true; }
-        public void Stop() { IsActive = false; }
+        public bool Start() { return true; }
+        public void Stop() { }
     }
 
     public class ObjectTracker : Tracker {
