@@ -1,3 +1,4 @@
+// Starts the backend stand-in (see Backend.cs) on the port given on its command line, bound to 127.0.0.1.
 using System;
 using System.IO;
 using System.Threading;
