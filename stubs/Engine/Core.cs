@@ -308,10 +308,9 @@ namespace UnityEngine {
 
         /// <summary>Destroys every object of the scene at once and forgets what the loop was waiting for.</summary>
         public static void Reset() {
-            foreach (GameObject go in sceneObjects.Where(g => g.transform.parentField == null).ToList()) DestroyNow(go);
-            coroutines.Clear(); pendingDestroys.Clear(); later.Clear(); Logs.Clear();
+            ClearScene("Scene");
+            later.Clear(); Logs.Clear();
             pendingScene = null;
-            SceneManagement.SceneManager.active = "Scene";
             Time.time = (float)clock.Elapsed.TotalSeconds;
             Input.Clear();
             Physics.Clear();
@@ -428,11 +427,16 @@ namespace UnityEngine {
         static void LoadPendingScene() {
             string name = pendingScene;
             pendingScene = null;
+            ClearScene(name);
+            if (sceneBuilders.TryGetValue(name, out Action build)) build();
+        }
+
+        /// <summary>Destroys every object of the scene at once, drops what its coroutines and destroys waited for, and names the active scene.</summary>
+        static void ClearScene(string activeScene) {
             foreach (GameObject go in sceneObjects.Where(g => g.transform.parentField == null).ToList()) DestroyNow(go);
             coroutines.Clear();
             pendingDestroys.Clear();
-            SceneManagement.SceneManager.active = name;
-            if (sceneBuilders.TryGetValue(name, out Action build)) build();
+            SceneManagement.SceneManager.active = activeScene;
         }
     }
 }
