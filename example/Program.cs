@@ -37,7 +37,7 @@ public static class Program {
         switch (words[0]) {
             case "type": go.GetComponent<InputField>().text = words.Length > 2 ? words[2] : string.Empty; break;
             case "click": Click(go, words[2].Split(' ', 2)); break;
-            case "see": case "lose": Target(words[1]).SetTracked(words[0] == "see"); break;
+            case "see": case "lose": Target(words[1], words[0] == "see"); break;
             case "offline": Application.internetReachability = NetworkReachability.NotReachable; break;
             case "online": Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; break;
             case "wait": Engine.RunFor(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
@@ -56,8 +56,9 @@ public static class Program {
         Console.WriteLine("no method " + call[0] + " on " + go.name);
     }
 
-    static Vuforia.TrackableBehaviour Target(string name) {
-        return UnityEngine.Object.FindObjectsOfType<Vuforia.TrackableBehaviour>().First(t => t.TrackableName == name || t.name == name);
+    static void Target(string name, bool tracked) {
+        Vuforia.TrackableBehaviour target = UnityEngine.Object.FindObjectsOfType<Vuforia.TrackableBehaviour>().FirstOrDefault(t => t.TrackableName == name || t.name == name);
+        if (target == null) Console.WriteLine(name + ": not found"); else target.SetTracked(tracked);
     }
 
     static void Show(GameObject go, string name) {

@@ -15,6 +15,7 @@ public class EffectsTests : SceneTest {
         var src = new Material(Shader.Find("line")); var grad = new Gradient();
         Transform s = Make("s").transform, e = Make("e").transform; e.position = new Vector3(10, 0, 0);
         var line = Build<AnimatedLine>(l => { l.start = s; l.end = e; l.sourceMaterial = src; l.usingColor = grad; l.tiling = 2; l.speed = 0.5f; l.startThickness = 0.4f; l.endThickness = 0.1f; });
+        var own = Build<AnimatedLine>(l => { l.gameObject.AddComponent<LineRenderer>(); l.start = s; l.end = e; l.sourceMaterial = src; });
         var pan = Build<TexturePanner>(p => { p.gameObject.AddComponent<MeshRenderer>().sharedMaterial = src; p.horizontalSpeed = 0.5f; p.verticalSpeed = 1; });
         var rot = Build<RotateConstantly>(r => r.speed = 90);
         var shot = Build<SimpleProjectile>(p => { p.speed = 0.5f; p.LifeTime = 0.1f; p.transform.Rotate(0, 90, 0); });
@@ -29,6 +30,7 @@ public class EffectsTests : SceneTest {
         LineRenderer lr = line.GetComponent<LineRenderer>();
         Assert.Equal(ShadowCastingMode.Off, lr.shadowCastingMode); Assert.False(lr.receiveShadows);
         Assert.True(lr.GetPosition(1) == e.position);
+        Assert.True(own.GetComponent<LineRenderer>().GetPosition(0) == s.position && own.GetComponent<LineRenderer>().GetPosition(1) == e.position);
         Assert.Equal(0.4f, lr.startWidth); Assert.Equal(0.1f, lr.endWidth); Assert.Same(grad, lr.colorGradient);
         Material lm = lr.sharedMaterial;
         Assert.NotSame(src, lm);

@@ -241,6 +241,7 @@ public class ToolkitTests : SceneTest {
     [Fact]
     public void DelayedSceneTransferLoadsAfterItsDelay() {
         Engine.RegisterScene("Fase", () => Make("Fase"));
+        Engine.RegisterScene("Menu", () => { });
         GameObject old = Make("Old");
         DelayedSceneTransfer d = Build<DelayedSceneTransfer>(x => { x.gameObject.AddComponent<Animator>(); x.byButton = false; x.transferDelay = 0.3f; });
         Engine.Frame();
@@ -262,6 +263,7 @@ public class ToolkitTests : SceneTest {
     [Fact]
     public void ByButtonTheSceneWaitsForGoToSavedScene() {
         int built = 0;
+        Engine.RegisterScene("Fase", () => { });
         Engine.RegisterScene("Menu", () => { built++; Build<DelayedSceneTransfer>(d => { d.transferDelay = 0.05f; Make("Door", d.gameObject, typeof(Animator)).SetActive(false); }); });
         SceneChanger.ChangeScene("Menu");
         Engine.Frame();

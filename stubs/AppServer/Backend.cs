@@ -82,7 +82,13 @@ namespace AppServer {
                 } catch (Exception) {
                     return; // listener stopped
                 }
-                ThreadPool.QueueUserWorkItem(_ => Handle(context));
+                ThreadPool.QueueUserWorkItem(_ => {
+                    try {
+                        Handle(context);
+                    } catch (Exception e) when (e is ObjectDisposedException || e is HttpListenerException) {
+                        // Dispose closed the listener while this reply was being written: it goes nowhere
+                    }
+                });
             }
         }
 

@@ -427,8 +427,9 @@ namespace UnityEngine {
         static void LoadPendingScene() {
             string name = pendingScene;
             pendingScene = null;
+            if (!sceneBuilders.TryGetValue(name, out Action build)) { Debug.LogError("Scene '" + name + "' couldn't be loaded: no scene of that name was registered."); return; }
             ClearScene(name);
-            if (sceneBuilders.TryGetValue(name, out Action build)) build();
+            build();
         }
 
         /// <summary>Destroys every object of the scene at once, drops what its coroutines and destroys waited for, and names the active scene.</summary>

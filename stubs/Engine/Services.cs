@@ -153,7 +153,7 @@ namespace UnityEngine.SceneManagement {
         public string name { get; internal set; }
     }
 
-    /// <summary>LoadScene destroys the scene's objects at the end of the frame and runs the builder the host registered under that name.</summary>
+    /// <summary>LoadScene destroys the scene's objects at the end of the frame and runs the builder the host registered under that name; with none registered it logs an error and keeps the scene.</summary>
     public static class SceneManager {
         internal static string active = "Scene";
         public static Scene GetActiveScene() { return new Scene { name = active }; }

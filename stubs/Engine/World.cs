@@ -79,7 +79,7 @@ namespace UnityEngine {
     public class MeshRenderer : Renderer { }
 
     public class LineRenderer : Renderer {
-        readonly List<Vector3> positions = new List<Vector3>();
+        readonly List<Vector3> positions = new List<Vector3> { Vector3.zero, Vector3.forward };
         public float startWidth = 1f, endWidth = 1f;
         public Gradient colorGradient = new Gradient();
         public int positionCount {
