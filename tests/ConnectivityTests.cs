@@ -194,5 +194,13 @@ public class ConnectivityTests : SceneTest {
         Assert.False(Net.isDone);
         Assert.True(RunUntil(() => Net.isDone));
         Assert.Equal(new[] { "museu", "parque" }, DBProfile.GetArrayData("videos").data.Select(v => v["name"]));
+        Net.scriptSufix = ".dat?"; // no such query script: the server answers with an error page
+        try {
+            manager.PHPSelect("email=maria%40example.com");
+            Assert.True(RunUntil(() => Net.isDone));
+            Assert.Equal("", Net.serverLastResponse);
+        } finally {
+            Net.scriptSufix = ".php?";
+        }
     }
 }

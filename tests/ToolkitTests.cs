@@ -21,7 +21,11 @@ public class ToolkitTests : SceneTest {
             w[i].label = "w" + i;
             anim[i] = Make("Anim", go, typeof(Animator)).GetComponent<Animator>();
         }
-        Build<MenuController>(c => { c.startLabel = "w0"; c.startDelay = 0.1f; c.delayBetweenAnimations = 0.1f; });
+        string asset = Path.Combine(Resources.root, "W1.prefab");
+        File.WriteAllText(asset, "<GameObject name=\"W1\"><AppMenu.MenuWindow label=\"w1\"/></GameObject>");
+        Resources.Load("W1");
+        File.Delete(asset);
+        Build<MenuController>(c => { c.startLabel = "w0"; c.startDelay = 0.1f; c.delayBetweenAnimations = 0.1f; c.windows.Add(w[1]); });
         Engine.Frame();
         Assert.False(w[0].gameObject.activeSelf);
         Assert.True(RunUntil(() => w[0].gameObject.activeSelf));

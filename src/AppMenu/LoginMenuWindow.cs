@@ -49,8 +49,8 @@ namespace AppMenu
             {
                 return true;
             }
-            // Called when the users record is null, which throws here.
-            DBProfile.GetData("users").Reset();
+            if (DBProfile.GetData("users") != null)
+                DBProfile.GetData("users").Reset();
             return false;
         }
 

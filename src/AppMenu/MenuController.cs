@@ -48,10 +48,11 @@ namespace AppMenu
         {
 
             // FindObjectsOfTypeAll also returns inactive windows and loaded assets, so windows
-            // hidden at start are found; entries set in the inspector may then appear twice.
+            // hidden at start are found; assets and windows already set in the inspector are skipped.
             foreach (MenuWindow w in Resources.FindObjectsOfTypeAll(typeof(MenuWindow)))
             {
-                windows.Add(w);
+                if (w.gameObject.scene.IsValid() && !windows.Contains(w))
+                    windows.Add(w);
             }
         }
 

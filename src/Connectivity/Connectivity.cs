@@ -75,11 +75,17 @@ namespace Connectivity
             string databaseInfo = "database.php?dbname=dbgarneren";
             isDone = false;
             gotInfo = false;
+            serverLastResponse = string.Empty;
             if (haveReturn) profile = new DataProfile();
 
             using (UnityWebRequest www = UnityWebRequest.Get(FTPprefix + FTPAdress + databaseInfo))
             {
                 yield return www.Send();
+                if (www.error != null)
+                {
+                    isDone = true;
+                    yield break;
+                }
 
                 XmlDocument xmlDoc = new XmlDocument();
 
@@ -208,10 +214,16 @@ namespace Connectivity
             string databaseInfo = "database.php?dbname=dbgarneren";
             isDone = false;
             gotInfo = false;
+            serverLastResponse = string.Empty;
             if (haveReturn) arrayProfile = new ArrayDataProfile();
             using (UnityWebRequest www = UnityWebRequest.Get(FTPprefix + FTPAdress + databaseInfo))
             {
                 yield return www.Send();
+                if (www.error != null)
+                {
+                    isDone = true;
+                    yield break;
+                }
 
                 XmlDocument xmlDoc = new XmlDocument();
 

@@ -127,6 +127,7 @@ namespace Connectivity
         {
             OnRegisterCommandCreate();
             isDone = false;            
+            gotError = false;
             string URLRegister = string.Empty;
             foreach (TypedInputField field in registerFields)
             {
@@ -248,6 +249,7 @@ namespace Connectivity
         {
             OnUpdateCommandCreate();
             isDone = false;
+            gotError = false;
             string URLRegister = string.Empty;
             foreach (TypedInputField field in modifyFields)
             {
@@ -298,17 +300,17 @@ namespace Connectivity
             isDone = true;
         }
 
-        protected void OnUpdateCommandCreate()
+        protected virtual void OnUpdateCommandCreate()
         {
             //Refers to this function to program what happens when the register button is pushed and the adress got created
         }
 
-        protected void OnUpdateCommandSend()
+        protected virtual void OnUpdateCommandSend()
         {
             //Refers to this function to program what happens when the register button is actually pushed and the app is talking with the server
         }
 
-        protected void OnUpdateCommandSent()
+        protected virtual void OnUpdateCommandSent()
         {
             //Refers to this function to program what happens when the command goes back from the server done
         }

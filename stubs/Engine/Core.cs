@@ -62,6 +62,8 @@ namespace UnityEngine {
 
         public Transform transform { get { return (Transform)components[0]; } }
         public GameObject gameObject { get { return this; } }
+        /// <summary>The active scene for objects of the scene; an invalid one for templates Resources loaded.</summary>
+        public SceneManagement.Scene scene { get { return inScene ? SceneManagement.SceneManager.GetActiveScene() : default(SceneManagement.Scene); } }
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy {
             get { return inScene && !destroyed && active && (transform.parentField == null || transform.parentField.gameObject.activeInHierarchy); }

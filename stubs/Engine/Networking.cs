@@ -16,9 +16,12 @@ namespace UnityEngine {
             System.Threading.ThreadPool.SetMinThreads(Math.Max(workers, 16), ports);
         }
 
-        /// <summary>The body, and an error text when the request failed or did not answer 2xx.</summary>
+        /// <summary>The body, and an error text when the request failed or did not answer 2xx; with the network
+        /// unreachable only file:// answers, as on a device with no connection.</summary>
         internal static async Task<(byte[] bytes, string error)> Get(string url) {
             try {
+                if (!url.StartsWith("file://") && Application.internetReachability == NetworkReachability.NotReachable)
+                    return (new byte[0], "Cannot resolve destination host");
                 if (url.StartsWith("file://")) {
                     string path = url.Substring("file://".Length);
                     while (path.StartsWith("//")) path = path.Substring(1);

@@ -151,6 +151,7 @@ namespace UnityEngine {
 namespace UnityEngine.SceneManagement {
     public struct Scene {
         public string name { get; internal set; }
+        public bool IsValid() { return name != null; }
     }
 
     /// <summary>LoadScene destroys the scene's objects at the end of the frame and runs the builder the host registered under that name; with none registered it logs an error and keeps the scene.</summary>
