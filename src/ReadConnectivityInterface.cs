@@ -52,14 +52,14 @@ public class ReadConnectivityInterface : ConnectivityInterfaceManager {
             string returned = Connectivity.Connectivity.serverLastResponse;
             Debug.Log ("Retorno do Servidor: " + returned);
             bool error = false;
-            if (returned.Contains ("error")) {
+            if (returned.ToLower ().Trim () != "success") {
                 Debug.Log ("VERIFICADOR = TRUE");
                 error = true;
             } else
                 Debug.Log ("VERIFICADOR = FALSE");
 
             Debug.Log ("Erro de Registro: " + error);
-            if (Connectivity.Connectivity.isDone && error) {
+            if (!Connectivity.Connectivity.isDone || error) {
                 Debug.Log ("Email já cadastrado");
             } else {
                 Debug.Log ("Registro OK");

@@ -23,6 +23,11 @@ public class AppTests : SceneTest {
         Assert.False(Logged("Comando REG enviado"));
         Assert.True(ui.PanelRegister.activeSelf);
         ui.regempresa.text = "ACME";
+        ui.reglogin.text = "maria@example.com";
+        Object.FindObjectOfType<ReadConnectivityInterface>().Register();
+        Assert.True(RunUntil(() => Logged("Email já cadastrado")));
+        Assert.False(ui.PanelLogin.activeSelf || Object.FindObjectOfType<ReadConnectivityInterface>().gotError);
+        ui.reglogin.text = "Ana@Example.com";
         Object.FindObjectOfType<ReadConnectivityInterface>().Register();
         Assert.True(RunUntil(() => ui.PanelLogin.activeSelf));
         Assert.False(ui.PanelRegister.activeSelf);
@@ -104,6 +109,16 @@ public class AppTests : SceneTest {
         AppScene.Build(backend);
         Assert.True(RunUntil(() => CynetorRAUIManager.instance.arCamera.activeSelf, 10));
         Assert.False(Logged("Downloading:"));
+
+        // A slow list that names a third video, whose files are missing, beside the two versions saved.
+        ZentaVel.ZentaVel.instance.StartCoroutine(Connectivity.Connectivity.ConnectToDB("name=falta&version=1", "insert", "videos", false));
+        Assert.True(RunUntil(() => Connectivity.Connectivity.isDone));
+        this.backend.queryDelay = 1500;
+        Engine.Reset();
+        AppScene.Build(backend);
+        Assert.True(RunUntil(() => Logged("Falha de Conexão: sem resposta do servidor."), 10));
+        Assert.Equal(3, ZentaVel.ZentaVel.instance.nVideos);
+        Assert.False(File.Exists(Application.persistentDataPath + "/falta_v1.mp4"));
     }
 
     [Fact]

@@ -9,7 +9,7 @@ using Xunit;
 
 /// <summary>Each test starts from an empty world, empty PlayerPrefs in a data folder of its own, the network reachable.</summary>
 public abstract class SceneTest : IDisposable {
-    AppServer.Backend backend;
+    protected AppServer.Backend backend;
 
     protected SceneTest() {
         Engine.Reset();

@@ -36,9 +36,9 @@ namespace Achievment
             if (c == null)
             {
                 GameObject canvasGo = new GameObject("Canvas");
+                c = canvasGo.AddComponent<Canvas>();
                 canvasGo.AddComponent<GraphicRaycaster>();
                 CanvasScaler canvasScaler = canvasGo.AddComponent<CanvasScaler>();
-                c = canvasGo.AddComponent<Canvas>();
             }
             Debug.Log(c.name);
             // The prefab must hold a BadgeDisplay component, or null is returned.

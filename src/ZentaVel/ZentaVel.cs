@@ -42,8 +42,7 @@ namespace ZentaVel{
         IEnumerator Start(){
             Debug.Log("CAMINHO PERSISTENTE = "+Application.persistentDataPath);
 
-            StartCoroutine(Connectivity.Connectivity.ConnectToDBArray(string.Empty, "get", "videos", true));
-            yield return new WaitForSeconds (1.0f);
+            yield return StartCoroutine(Connectivity.Connectivity.ConnectToDBArray(string.Empty, "get", "videos", true));
             var tempArray = DBProfile.GetArrayData("videos").data;
             foreach(var item in tempArray){
                Debug.Log("getdata = "+item["name"]);
@@ -61,8 +60,8 @@ namespace ZentaVel{
                 }
             }else{
                 string[] versaoArr = PlayerPrefs.GetString ("versao").Split (',');
-                for (int j=0;j<nVideos;j++){
-                    versao[j]=int.Parse(versaoArr[j]);
+                for (int j=0;j<nVideos && j<versaoArr.Length;j++){
+                    int.TryParse(versaoArr[j], out versao[j]);
                 }
             }
 
@@ -130,7 +129,7 @@ namespace ZentaVel{
                         Debug.Log ("<color=blue>[CynetorRA]</color> <color=orange>Video desatualizado, aguarde até o termino da atualização.</color>");
                         Debug.Log ("Downloading:" + videos [i]);
                     }
-                    if (www.isDone) {
+                    if (www.error == null) {
                             FileStream stream = new FileStream (fileName, FileMode.Create);
                             stream.Write (www.bytes, 0, www.bytes.Length);
                             stream.Close ();
@@ -146,14 +145,14 @@ namespace ZentaVel{
                             Debug.Log ("<color=blue>[CynetorRA]</color> <color=red>Falha no Download.</color>");
                             Debug.Log ("ERRO WWW:" + www.error);
                         }
-                        for (int j = 0; j < 3; j++) {
+                        for (int j = 0; j < 3 && www.error != null; j++) {
                             www = new WWW (videos [i]);
                             yield return www;
                         if (debugging) {
                             Debug.Log ("<color=yellow>Falha de Conexão, tentando novamente.</color>");
                             Debug.Log ("Downloading:" + videos [i]);
                         }
-                            if (www.isDone) {
+                            if (www.error == null) {
                                 FileStream stream = new FileStream (fileName, FileMode.Create);
                                 stream.Write (www.bytes, 0, www.bytes.Length);
                                 stream.Close ();
@@ -161,8 +160,10 @@ namespace ZentaVel{
                             percent = percent + percentprog;
                             }                           
                         }
-                        Debug.Log ("<color=red>Falha de Conexão: sem resposta do servidor.</color>");
-                        yield break;
+                        if (www.error != null) {
+                            Debug.Log ("<color=red>Falha de Conexão: sem resposta do servidor.</color>");
+                            yield break;
+                        }
                     }
 
 
@@ -177,7 +178,7 @@ namespace ZentaVel{
                         Debug.Log ("<color=blue>[CynetorRA]</color> <color=orange>Dat desatualizado, aguarde até o termino da atualização.</color>");
                         Debug.Log ("Downloading:" + dat [i]);
                     }
-                        if (www.isDone) {
+                        if (www.error == null) {
                             FileStream stream = new FileStream (datName, FileMode.Create);
                             stream.Write (www.bytes, 0, www.bytes.Length);
                             stream.Close ();
@@ -191,14 +192,14 @@ namespace ZentaVel{
                             Debug.Log ("<color=blue>[CynetorRA]</color> <color=red>Falha no Download.</color>");
                             Debug.Log ("ERRO WWW:" + www.error);
                         }
-                        for (int j = 0; j < 3; j++) {
+                        for (int j = 0; j < 3 && www.error != null; j++) {
                             www = new WWW (dat [i]);
                             yield return www;
                         if (debugging) {
                             Debug.Log ("<color=yellow>Falha de Conexão, tentando novamente.</color>");
                             Debug.Log ("Downloading:" + dat [i]);
                         }
-                            if (www.isDone) {
+                            if (www.error == null) {
                                 FileStream stream = new FileStream (datName, FileMode.Create);
                                 stream.Write (www.bytes, 0, www.bytes.Length);
                                 stream.Close ();
@@ -206,8 +207,10 @@ namespace ZentaVel{
                             percent = percent + percentprog;
                             }                           
                         }
-                        Debug.Log ("<color=red>Falha de Conexão: sem resposta do servidor.</color>");
-                        yield break;
+                        if (www.error != null) {
+                            Debug.Log ("<color=red>Falha de Conexão: sem resposta do servidor.</color>");
+                            yield break;
+                        }
                     }
 
 
@@ -223,7 +226,7 @@ namespace ZentaVel{
                         Debug.Log ("<color=blue>[CynetorRA]</color> <color=orange>XML desatualizado, aguarde até o termino da atualização.</color>");
                         Debug.Log ("Downloading:" + xml [i]);
                     }
-                    if (www.isDone) {
+                    if (www.error == null) {
                             FileStream stream = new FileStream (xmlName, FileMode.Create);
                             stream.Write (www.bytes, 0, www.bytes.Length);
                             stream.Close ();
@@ -237,14 +240,14 @@ namespace ZentaVel{
                             Debug.Log ("<color=blue>[CynetorRA]</color> <color=red>Falha no Download.</color>");
                             Debug.Log ("ERRO WWW:" + www.error);
                         }
-                        for (int j = 0; j < 3; j++) {
+                        for (int j = 0; j < 3 && www.error != null; j++) {
                             www = new WWW (xml [i]);
                             yield return www;
                         if (debugging) {
                             Debug.Log ("<color=yellow>Falha de Conexão, tentando novamente.</color>");
                             Debug.Log ("Downloading:" + xml [i]);
                         }
-                            if (www.isDone) {
+                            if (www.error == null) {
                                 FileStream stream = new FileStream (xmlName, FileMode.Create);
                                 stream.Write (www.bytes, 0, www.bytes.Length);
                                 stream.Close ();
@@ -252,8 +255,10 @@ namespace ZentaVel{
                             percent = percent + percentprog;
                             }                           
                         }
-                        Debug.Log ("<color=red>Falha de Conexão: sem resposta do servidor.</color>");
-                        yield break;
+                        if (www.error != null) {
+                            Debug.Log ("<color=red>Falha de Conexão: sem resposta do servidor.</color>");
+                            yield break;
+                        }
                     }
 
 

@@ -25,6 +25,8 @@ namespace AppServer {
         private readonly Dictionary<string, Table> tables = new Dictionary<string, Table>();
         private string hash;
         private HttpListener listener;
+        /// <summary>Milliseconds the query script takes before it answers, as a slow server would; none by default.</summary>
+        public int queryDelay;
 
         public Backend(int port, string dataFolder) {
             this.port = port;
@@ -108,6 +110,7 @@ namespace AppServer {
                         new XElement("hash_validation", hash),
                         new XElement("dbname", Find(pairs, "dbname") ?? "")));
                 } else if (name == DatabasePointer + ".php") {
+                    Thread.Sleep(queryDelay);
                     XElement data = new XElement("data");
                     string answer;
                     lock (tablesLock) {

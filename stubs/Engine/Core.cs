@@ -83,6 +83,10 @@ namespace UnityEngine {
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type t in req.types) if (t != null && GetComponent(t) == null) AddComponent(t);
             if (type == typeof(RectTransform)) return ToRectTransform();
+            if (type.IsDefined(typeof(DisallowMultipleComponent), true) && GetComponent(type) != null) {
+                Debug.LogWarning("Can't add component '" + type.Name + "' to " + name + " because such a component is already added to the game object!");
+                return null;
+            }
             Component c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             if (activeInHierarchy) Engine.Wake(c);

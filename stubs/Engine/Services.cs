@@ -146,6 +146,8 @@ namespace UnityEngine {
         public RequireComponent(Type type) { types = new[] { type }; }
         public RequireComponent(Type type, Type type2) { types = new[] { type, type2 }; }
     }
+
+    public class DisallowMultipleComponent : Attribute { }
 }
 
 namespace UnityEngine.SceneManagement {

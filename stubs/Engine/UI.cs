@@ -32,12 +32,14 @@ namespace UnityEngine.EventSystems {
 }
 
 namespace UnityEngine {
-    [RequireComponent(typeof(RectTransform))]
+    [RequireComponent(typeof(RectTransform)), DisallowMultipleComponent]
     public class Canvas : Behaviour { }
 }
 
 namespace UnityEngine.UI {
+    [RequireComponent(typeof(Canvas))]
     public class CanvasScaler : UIBehaviour { }
+    [RequireComponent(typeof(Canvas))]
     public class GraphicRaycaster : UIBehaviour { }
 
     [RequireComponent(typeof(RectTransform))]
