@@ -13,6 +13,7 @@ public class RunnerTests : SceneTest {
             var mats = new List<Material> { new Material(Shader.Find("a")), new Material(Shader.Find("b")) };
             Transform sky = Make("sky").transform;
             var w = Build<WorldSshaderOrienter>(o => { o.bendingRule = rule; o.factor = 0.0001f; o.sky = sky; o.materiallist = mats; });
+            Engine.RunFor(0.05f);
             float moved = 0;
             for (int i = 0; i < 300; i++) {
                 Engine.Frame();
@@ -29,21 +30,25 @@ public class RunnerTests : SceneTest {
     [Fact]
     public void BendLimitsAndSpeedTimers() {
         var w = Build<WorldSshaderOrienter>(o => { o.bendingRule = Rule.Manual; o.factor = 0.0001f; o.sky = Make("sky").transform; });
-        w.SetNewDirection(4);
-        for (int i = 0; i < 60; i++) Engine.Frame();
+        var clock = typeof(Time).GetProperty("time"); float now = Time.time;
+        clock.SetValue(null, 2200f); w.SetNewDirection(4); clock.SetValue(null, now); // a bend chosen 2200 s into the game
+        Engine.RunFor(0.05f); for (int i = 0; i < 60; i++) Engine.Frame();
         Assert.InRange(w.actualx, 0.0036f * 0.55f - 0.000101f, 0.0036f * 0.55f);
         w.StopBending(); w.SetNewDirection(2);
-        for (int i = 0; i < 100; i++) Engine.Frame();
+        Engine.RunFor(0.05f); for (int i = 0; i < 100; i++) Engine.Frame();
         Assert.InRange(w.actualx, 0.0036f * 2.6f - 0.000101f, 0.0036f * 2.6f);
         w.StopBending(); w.SetNewDirection(7);
-        for (int i = 0; i < 40; i++) Engine.Frame();
+        Engine.RunFor(0.05f); for (int i = 0; i < 40; i++) Engine.Frame();
         Assert.Equal(0.0009f * 2.5f, w.actualy);
         Assert.True(w.actualx < 0.006f);
+        float t0 = Time.time;
         w.StopBending(); w.SetNewDirection(5);
         PlataformGenerator.instance.speed = 3;
-        int frames = 0;
-        do { Engine.Frame(); frames++; } while (w.actualy == 0.0009f || frames < 3);
-        Assert.InRange(frames, 45, 60);
+        Assert.True(RunUntil(() => w.actualy == 0.0009f));
+        for (int i = 0; i < 100; i++) Engine.Frame(); // far more frames than 50 a second: the 1 s bend still holds
+        Assert.Equal(0.0009f, w.actualy);
+        Assert.True(RunUntil(() => w.actualy != 0.0009f));
+        Assert.InRange(Time.time - t0, 0.9f, 1.2f);
     }
 
     [Fact]

@@ -5,6 +5,7 @@ namespace RunnerEngine {
         private Transform     myTrans;
         private Animator      myAnim;
         private Rigidbody     myBody;
+        private string        animState;
         public float          worldForceMultiplier = 500;
         public float          steering = 2;
 
@@ -14,7 +15,7 @@ namespace RunnerEngine {
             myTrans = GetComponent<Transform>();
         }
 
-        void Update() {
+        void FixedUpdate() {
             InputRoutine();
             ApplyWorldForce();
         }
@@ -30,18 +31,32 @@ namespace RunnerEngine {
         public void InputRoutine() {
             if (Input.GetButton("Horizontal")) {
                 if (Input.GetAxis("Horizontal") > 0) {
-                    myAnim.CrossFade("Plane_right", 0.7f);
+                    CrossFadeTo("Plane_right", 0.7f);
                     myBody.AddForce(Vector3.right * steering);
                 }
                 else if (Input.GetAxis("Horizontal") < 0) {
-                    myAnim.CrossFade("Plane_left", 0.7f);
+                    CrossFadeTo("Plane_left", 0.7f);
                     myBody.AddForce(Vector3.left * steering);
                 }
             }
             else {
-                // Called every frame without input, so the crossfade is restarted each frame.
-                myAnim.CrossFade("Plane_center", 1.4f);
+                CrossFadeTo("Plane_center", 1.4f);
             }
+        }
+
+        /// <summary>
+        /// Starts a crossfade only on a change of state, so a running one is not restarted.
+        /// </summary>
+        void CrossFadeTo(string state, float duration) {
+            if (state != animState) {
+                myAnim.CrossFade(state, duration);
+                animState = state;
+            }
+        }
+
+        // The Animator starts over from its default state when enabled again.
+        void OnDisable() {
+            animState = null;
         }
     }
 }

@@ -313,13 +313,17 @@ namespace RunnerEngine {
                     actualx += (-speedFactor);
 
                     // The step just taken is undone past the limit, so the value stays near the
-                    // limit rather than being clamped to it exactly.
+                    // limit rather than being clamped to it exactly; a value already past it, after
+                    // a harder bend, steps back toward it.
                     if (actualx > limitx) {
                         actualx -= speedFactor;
                     }
 
                     if (actualx < -limitx) {
                         actualx += speedFactor;
+                        if (actualx < -limitx) {
+                            actualx += speedFactor;
+                        }
                     }
 
                     break;
@@ -334,6 +338,9 @@ namespace RunnerEngine {
 
                     if (actualx < -(limitx * 0.55f)) {
                         actualx += speedFactor;
+                        if (actualx < -(limitx * 0.55f)) {
+                            actualx += speedFactor;
+                        }
                     }
 
                     break;
@@ -356,6 +363,9 @@ namespace RunnerEngine {
 
                     if (actualx > limitx) {
                         actualx -= speedFactor;
+                        if (actualx > limitx) {
+                            actualx -= speedFactor;
+                        }
                     }
 
                     if (actualx < -limitx) {
@@ -369,6 +379,9 @@ namespace RunnerEngine {
 
                     if (actualx > limitx * 0.55f) {
                         actualx -= speedFactor;
+                        if (actualx > limitx * 0.55f) {
+                            actualx -= speedFactor;
+                        }
                     }
 
                     if (actualx < -(limitx * 0.55f)) {
@@ -505,9 +518,7 @@ namespace RunnerEngine {
                 }
             }
             else {
-                // The snap band is 0.0001, but stepping only starts past 0.0002, so values between
-                // the two stay put.
-                if (actualx <= 0.0001f && actualx >= -0.0001f) {
+                if (actualx <= 0.0002f && actualx >= -0.0002f) {
                     actualx = 0;
                 }
                 else if (actualx > 0.0002f) {
@@ -564,8 +575,8 @@ namespace RunnerEngine {
             var           startTime = new System.DateTime(1970, 1, 1, 8, 0, 0, System.DateTimeKind.Utc);
             var           timeStamp = (System.DateTime.UtcNow - startTime).TotalSeconds;
             var           uniqueStr = Application.systemLanguage + "-" + Application.platform + "-" +
-                                      System.Convert.ToInt32(timeStamp).ToString("X") + "-" +
-                                      System.Convert.ToInt32(Time.time * 1000000).ToString("X") + "-"
+                                      System.Convert.ToInt64(timeStamp).ToString("X") + "-" +
+                                      System.Convert.ToInt64(Time.time * 1000000).ToString("X") + "-"
                                    + UnityEngine.Random.Range(0, 1000000000).ToString("X");
             return uniqueStr;
         }
@@ -585,15 +596,15 @@ namespace RunnerEngine {
             }
 
             /// <summary>
-            /// Advances by fixedDeltaTime times world speed each call; called from Update, so
-            /// progress depends on frame count rather than elapsed time.
+            /// Advances by deltaTime times world speed each call from Update, so progress follows
+            /// elapsed time rather than frame count.
             /// </summary>
             public void RunTimer() {
                 if (!runTimer) {
                     return;
                 }
 
-                customTimer += (Time.fixedDeltaTime * PlataformGenerator.instance.speed);
+                customTimer += (Time.deltaTime * PlataformGenerator.instance.speed);
                 if (customTimer >= currentGoal) {
                     timeReady   = true;
                     runTimer    = false;

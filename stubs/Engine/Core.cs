@@ -274,7 +274,7 @@ namespace UnityEngine {
 
         public static void RegisterScene(string name, Action build) { sceneBuilders[name] = build; }
 
-        /// <summary>Runs one frame now: Start, physics, Update, coroutines, end of frame, destroys.</summary>
+        /// <summary>Runs one frame now: Start, FixedUpdate, physics, Update, coroutines, end of frame, destroys.</summary>
         public static void Frame() {
             float now = (float)clock.Elapsed.TotalSeconds;
             Time.deltaTime = Time.frameCount == 0 ? FrameInterval : now - Time.time;
@@ -287,6 +287,7 @@ namespace UnityEngine {
                 b.started = true;
                 if (Send(b, "Start") is IEnumerator routine && b is MonoBehaviour mb) mb.StartCoroutine(routine);
             }
+            foreach (Behaviour b in LiveBehaviours()) if (b.started && b.isActiveAndEnabled) Send(b, "FixedUpdate");
             Physics.Step();
             foreach (Behaviour b in LiveBehaviours()) if (b.started && b.isActiveAndEnabled) Send(b, "Update");
             foreach (Coroutine co in coroutines.ToList()) if (!co.finished && !(co.waitingFor is WaitForEndOfFrame) && Ready(co)) Advance(co);
