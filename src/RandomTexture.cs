@@ -13,7 +13,7 @@ public class RandomTexture : MonoBehaviour
 	{
 		// Own material copy keeps the shared material's texture unchanged; textures must not be
 		// empty.
-		myMaterial = new Material(GetComponent<Renderer>().material);
+		myMaterial = new Material(GetComponent<Renderer>().sharedMaterial);
 		GetComponent<Renderer>().material = myMaterial;
 		myMaterial.SetTexture("_MainTex", textures[Random.Range(0, textures.Count)]);
 	}

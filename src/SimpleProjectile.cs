@@ -21,7 +21,7 @@ public class SimpleProjectile : MonoBehaviour
 	
 	void Update ()
 	{
-		// Steps speed units along forward each frame, with no deltaTime scaling.
-		myTrans.position += myTrans.forward * speed;
+		// Moves speed units a second along forward.
+		myTrans.position += myTrans.forward * speed * Time.deltaTime;
 	}
 }

@@ -20,7 +20,7 @@ public class EffectsTests : SceneTest {
         var rot = Build<RotateConstantly>(r => r.speed = 90);
         var shot = Build<SimpleProjectile>(p => { p.speed = 0.5f; p.LifeTime = 0.1f; p.transform.Rotate(0, 90, 0); });
         Engine.Frame(); Engine.Frame();
-        Assert.True(shot.transform.position == new Vector3(1, 0, 0));
+        Assert.True(shot.transform.position == new Vector3(0.5f * (Time.time - t0), 0, 0));
         Engine.RunFor(0.2f);
         Assert.True(shot == null);
         float t = Time.time - t0;
