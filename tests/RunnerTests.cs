@@ -79,15 +79,17 @@ public class RunnerTests : SceneTest {
         GameObject end = Make("end", null, typeof(BoxCollider), typeof(Rigidbody));
         end.tag = "end"; end.transform.position = new Vector3(0, 0, -10); end.GetComponent<BoxCollider>().size = new Vector3(20, 1, 4);
         Build<GuideLineCreator>(g => { g.guideObject = guide; g.lines = new List<Transform> { a, b }; g.minInterval = g.maxInterval = 0.1f; });
+        float t0 = Time.time;
         Engine.Frame();
         Assert.Equal(1, a.childCount); Assert.Equal(1, b.childCount);
         Transform first = a.GetChild(0);
         for (int i = 0; i < 6; i++) Engine.Frame();
         Assert.Equal(-6f, first.position.z, 4);
-        Assert.Equal(2, b.childCount);
         Assert.True(first != null);
         for (int i = 0; i < 3; i++) Engine.Frame();
         Assert.True(first == null);
+        Assert.True(RunUntil(() => b.childCount == 1));
+        Assert.True(Time.time - t0 >= 0.1f);
     }
 
     [Fact]

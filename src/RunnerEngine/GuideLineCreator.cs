@@ -12,10 +12,10 @@ namespace RunnerEngine {
         private bool  readyToGenerate = true;
 
         /// <summary>
-        /// The timer scales with world speed and frame count, like WorldSshaderOrienter's timers.
+        /// The timer scales with world speed and elapsed time, like WorldSshaderOrienter's timers.
         /// </summary>
         void Update() {
-            genTimer += (Time.fixedDeltaTime * PlataformGenerator.instance.speed);
+            genTimer += (Time.deltaTime * PlataformGenerator.instance.speed);
             if (genTimer >= waitTime) {
                 readyToGenerate = true;
                 genTimer        = 0;
